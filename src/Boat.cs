@@ -35,12 +35,12 @@ public class Boat : Vehicle {
 	}
 
 	public override bool ManualReverse {
-		// Maps straight onto the controller's autoReverse flag.
+		// Manual reverse is the inverse of the controller's autoReverse flag.
 		get {
-			return BoatController.autoReverse;
+			return !BoatController.autoReverse;
 		}
 		set {
-			BoatController.autoReverse = value;
+			BoatController.autoReverse = !value;
 		}
 	}
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BoatController : MonoBehaviour {
+	public float steerSensivity;
+	public bool autoReverse;
+}

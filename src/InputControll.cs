@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class InputControll : MonoBehaviour {
+	public float Value { get; protected set; }
+}

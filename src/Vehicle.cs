@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Vehicle : MonoBehaviour {
+	public virtual float SteeringSensitivity { get; set; }
+
+	public virtual bool ManualReverse { get; set; }
+}
