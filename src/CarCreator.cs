@@ -156,6 +156,10 @@ public class CarCreator : MonoBehaviour
 			DestroyImmediate(neonCheck);
 		}
 
+		if (OriginalWindow != null)
+		{
+			OriginalWindow.gameObject.GetComponent<Renderer>().sharedMaterial.SetColor("_Color", Color.black);
+		}
 
 		WheelsPosition = null;
 		NewBase = null;
@@ -193,11 +197,6 @@ public class CarCreator : MonoBehaviour
 		FlaresInt = false;
 		RemoveFlares();
 		NeonColor = new Color32(0, 0, 0, 255);
-
-		if (OriginalWindow != null)
-		{
-			OriginalWindow.gameObject.GetComponent<Renderer>().sharedMaterial.SetColor("_Color", Color.black);
-		}
 	}
 
 	public void DestroyingImmediate(List<MeshFilter> list)
@@ -527,17 +526,18 @@ public class CarCreator : MonoBehaviour
 			{
 				List<Material> newMat = new List<Material>();
 
-				// Restoring puts standardMaterial into every non-"stop" slot. Per-slot materials
-				// that differed before are not brought back.
+				// Restoring gives each slot that holds the dirt material back the one it had when
+				// the car was loaded (newMat.Count is that slot's index); the "stop" slots and any
+				// slot without dirt are kept.
 				foreach (Material mat in actualMaterial)
 				{
-					if (mat.name.Contains("stop"))
+					if (mat != dirtMaterial)
 					{
 						newMat.Add(mat);
 					}
 					else
 					{
-						newMat.Add(standardMaterial);
+						newMat.Add(mats != null ? mats[newMat.Count] : standardMaterial);
 					}
 				}
 				Material[] newMats = newMat.ToArray();

@@ -112,7 +112,7 @@ public class CarCreatorTests {
 		Assert.Equal(new[] { "dirt", "stop_lamp", "dirt" }, BodyMaterials());
 
 		creator.ChangeMaterialDirt(false);
-		Assert.Equal(new[] { "glass", "stop_lamp", "glass" }, BodyMaterials());
+		Assert.Equal(new[] { "paint_color_", "stop_lamp", "glass" }, BodyMaterials());
 	}
 
 	[Fact]
@@ -141,6 +141,8 @@ public class CarCreatorTests {
 		}
 		Assert.Equal(Color.white, creator.CarColor);
 		Assert.False(creator.CarInt || creator.NeonInt || creator.CarColorInt);
+		// A dirt material is set but was never applied: the body keeps its own materials.
+		Assert.Equal(new[] { "paint_color_", "stop_lamp", "glass" }, BodyMaterials());
 	}
 
 	[Fact]
