@@ -19,7 +19,7 @@ public class CarCreator : MonoBehaviour
 	public Color rimsColor = Color.white;
 	public Color brakeColor = Color.white;
 	public Color windowsColor = Color.black;
-	public Color NeonColor = new Color32(0, 0, 0, 255);
+	public Color NeonColor = Color.black;
 	public Color DecalColor = Color.white;
 
 	[Space]
@@ -196,7 +196,7 @@ public class CarCreator : MonoBehaviour
 		NeonInt = false;
 		FlaresInt = false;
 		RemoveFlares();
-		NeonColor = new Color32(0, 0, 0, 255);
+		NeonColor = Color.black;
 	}
 
 	public void DestroyingImmediate(List<MeshFilter> list)
@@ -262,7 +262,7 @@ public class CarCreator : MonoBehaviour
 		}
 		if (Neon != null && Neon.gameObject.GetComponent<Renderer>() != null)
 		{
-			Neon.gameObject.GetComponent<Renderer>().sharedMaterial.SetColor("_Color", new Color32(0, 0, 0, 255));
+			Neon.gameObject.GetComponent<Renderer>().sharedMaterial.SetColor("_Color", Color.black);
 		}
 	}
 
@@ -802,7 +802,7 @@ public class CarCreator : MonoBehaviour
 					placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[i].gameObject.GetComponent<MeshFilter>().sharedMesh;
 					placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[i].gameObject.GetComponent<Renderer>().sharedMaterial;
 					// Decals reset to unit scale, while neon takes the source element's scale.
-					placeholder.gameObject.transform.localScale = new Vector3(1, 1, 1);
+					placeholder.gameObject.transform.localScale = Vector3.one;
 				}
 				else
 				{

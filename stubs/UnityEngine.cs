@@ -334,6 +334,10 @@ namespace UnityEngine {
 			this.y = y;
 			this.z = z;
 		}
+
+		public static Vector3 one {
+			get { return new Vector3(1, 1, 1); }
+		}
 	}
 
 	public struct Vector2 {
