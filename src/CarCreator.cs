@@ -43,7 +43,7 @@ public class CarCreator : MonoBehaviour
 		dirtMaterial;
 
 	private int
-		i;
+		selectionIndex;
 
 	private int?
 		materialNumber;
@@ -115,7 +115,7 @@ public class CarCreator : MonoBehaviour
 	{
 		// The shared selection counter and the state flags start fresh whenever the component
 		// starts.
-		i = 0;
+		selectionIndex = 0;
 		CarColorInt = false;
 		CarInt = false;
 		DecalsInt = false;
@@ -574,7 +574,7 @@ public class CarCreator : MonoBehaviour
 
 	private void InitializeFirstSetup()
 	{
-		// Each call below advances the shared counter i. Starting at 0 with three rims, three
+		// Each call below advances the shared selectionIndex. Starting at 0 with three rims, three
 		// tires and three bases, rims take element 0, tires element 1 and bases element 2.
 		ChangeRims();
 		ChangeTire();
@@ -748,11 +748,11 @@ public class CarCreator : MonoBehaviour
 		}
 		else
 		{
-			// i is one counter shared by every Change call, so each click advances to the next
+			// selectionIndex is shared by every Change call, so each click advances to the next
 			// element and wraps to 0 once past the end of the chosen array.
-			if (i >= newArray.Length || i < 0)
+			if (selectionIndex >= newArray.Length || selectionIndex < 0)
 			{
-				i = 0;
+				selectionIndex = 0;
 			}
 
 			if (flare != null)
@@ -761,19 +761,19 @@ public class CarCreator : MonoBehaviour
 				// flare[x] line up with position[x]. A list shorter than position throws here.
 				for (int x = 0; x < position.Length; x++)
 				{
-					flare[x].GetComponent<LensFlare>().flare = newArray[i].gameObject.GetComponent<LensFlare>().flare;
+					flare[x].GetComponent<LensFlare>().flare = newArray[selectionIndex].gameObject.GetComponent<LensFlare>().flare;
 				}
-				i++;
+				selectionIndex++;
 			}
 			else
 			{
 				for (int x = 0; x < position.Length; x++)
 				{
-					meshes[x].sharedMesh = newArray[i].gameObject.GetComponent<MeshFilter>().sharedMesh;
-					meshes[x].gameObject.GetComponent<Renderer>().sharedMaterial = newArray[i].gameObject.GetComponent<Renderer>().sharedMaterial;
+					meshes[x].sharedMesh = newArray[selectionIndex].gameObject.GetComponent<MeshFilter>().sharedMesh;
+					meshes[x].gameObject.GetComponent<Renderer>().sharedMaterial = newArray[selectionIndex].gameObject.GetComponent<Renderer>().sharedMaterial;
 				}
 
-				i++;
+				selectionIndex++;
 			}
 		}
 	}
@@ -789,9 +789,9 @@ public class CarCreator : MonoBehaviour
 		else
 		{
 
-			if (i >= newArray.Length || i < 0)
+			if (selectionIndex >= newArray.Length || selectionIndex < 0)
 			{
-				i = 0;
+				selectionIndex = 0;
 			}
 
 			if (position.gameObject.name.Contains("Decals"))
@@ -799,8 +799,8 @@ public class CarCreator : MonoBehaviour
 				if (Decals != null)
 				{
 					var placeholder = ActualDecal;
-					placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[i].gameObject.GetComponent<MeshFilter>().sharedMesh;
-					placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[i].gameObject.GetComponent<Renderer>().sharedMaterial;
+					placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[selectionIndex].gameObject.GetComponent<MeshFilter>().sharedMesh;
+					placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[selectionIndex].gameObject.GetComponent<Renderer>().sharedMaterial;
 					// Decals reset to unit scale, while neon takes the source element's scale.
 					placeholder.gameObject.transform.localScale = Vector3.one;
 				}
@@ -814,17 +814,17 @@ public class CarCreator : MonoBehaviour
 				// The placeholder is taken as the holder's first child, so it must stay at child
 				// index 0.
 				var placeholder = position.gameObject.transform.GetChild(0).gameObject;
-				placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[i].gameObject.GetComponent<MeshFilter>().sharedMesh;
-				placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[i].gameObject.GetComponent<Renderer>().sharedMaterial;
-				placeholder.gameObject.transform.localScale = newArray[i].gameObject.transform.localScale;
+				placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[selectionIndex].gameObject.GetComponent<MeshFilter>().sharedMesh;
+				placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[selectionIndex].gameObject.GetComponent<Renderer>().sharedMaterial;
+				placeholder.gameObject.transform.localScale = newArray[selectionIndex].gameObject.transform.localScale;
 			}
 			else
 			{
 				var placeholder = position.gameObject.transform.GetChild(0).gameObject;
-				placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[i].gameObject.GetComponent<MeshFilter>().sharedMesh;
-				placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[i].gameObject.GetComponent<Renderer>().sharedMaterial;
+				placeholder.gameObject.GetComponent<MeshFilter>().sharedMesh = newArray[selectionIndex].gameObject.GetComponent<MeshFilter>().sharedMesh;
+				placeholder.gameObject.GetComponent<Renderer>().sharedMaterial = newArray[selectionIndex].gameObject.GetComponent<Renderer>().sharedMaterial;
 			}
-			i++;
+			selectionIndex++;
 		}
 	}
 
