@@ -203,11 +203,11 @@ public class CarCreator : MonoBehaviour
 	{
 		if (list != null)
 		{
-			foreach (MeshFilter go in list)
+			foreach (MeshFilter meshFilter in list)
 			{
-				if (go != null)
+				if (meshFilter != null)
 				{
-					DestroyImmediate(go.gameObject);
+					DestroyImmediate(meshFilter.gameObject);
 				}
 			}
 		}
@@ -217,11 +217,11 @@ public class CarCreator : MonoBehaviour
 	{
 		if (list != null)
 		{
-			foreach (LensFlare go in list)
+			foreach (LensFlare lensFlare in list)
 			{
-				if (go != null)
+				if (lensFlare != null)
 				{
-					DestroyImmediate(go.gameObject);
+					DestroyImmediate(lensFlare.gameObject);
 				}
 			}
 		}
@@ -415,13 +415,13 @@ public class CarCreator : MonoBehaviour
 
 		// Only the first wheel, flare and plate position is checked for leftovers from an earlier
 		// run.
-		int wheelsDCheck = WheelsPosition[0].gameObject.transform.childCount;
+		int wheelsCheck = WheelsPosition[0].gameObject.transform.childCount;
 		int flaresCheck = FlaresPosition[0].gameObject.transform.childCount;
 		int plateCheck = OriginalPlate[0].gameObject.transform.childCount;
 		int exhaustCheck = OriginalExhaust.gameObject.transform.childCount;
 		int neonCheck = Neon.gameObject.transform.childCount;
 
-		if (wheelsDCheck == 0 && plateCheck == 0 && exhaustCheck == 0 && neonCheck == 0 && flaresCheck == 0)
+		if (wheelsCheck == 0 && plateCheck == 0 && exhaustCheck == 0 && neonCheck == 0 && flaresCheck == 0)
 		{
 			CreatePlaceholders();
 			LoadCarElements();
@@ -435,7 +435,7 @@ public class CarCreator : MonoBehaviour
 		}
 	}
 
-	// Prepraring serializer
+	// Preparing serializer
 	public void DecalsMeshSerialization()
 	{
 		if (Decals != null)
@@ -1017,10 +1017,10 @@ public class CarCreator : MonoBehaviour
 		// is reachable only through this component.
 		if (ActualDecal != null && Decals != null)
 		{
-			var empty = ActualDecal.gameObject.GetComponent<MeshSerializer>();
-			if (empty != null)
+			var serializer = ActualDecal.gameObject.GetComponent<MeshSerializer>();
+			if (serializer != null)
 			{
-				empty.Serialize();
+				serializer.Serialize();
 			}
 			// Destroying the component ends editing. Running LoadCar again later finds filled
 			// holders and clears them.
