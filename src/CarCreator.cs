@@ -278,11 +278,10 @@ public class CarCreator : MonoBehaviour
 		}
 		foreach (GameObject obj in list)
 		{
-			int count = obj.transform.childCount;
 			// Children are copied to a list first so destroying them does not disturb the loop
 			// over the holder. Each child's own children are removed from the last index down,
 			// since destroying shifts later indices.
-			for (int i = count - 1; i >= 0; i--)
+			for (int i = obj.transform.childCount - 1; i >= 0; i--)
 			{
 				DestroyImmediate(obj.transform.GetChild(i).gameObject);
 			}
@@ -512,8 +511,7 @@ public class CarCreator : MonoBehaviour
 						newMat.Add(dirtMaterial);
 					}
 				}
-				Material[] newMats = newMat.ToArray();
-				Body.gameObject.GetComponent<MeshRenderer>().sharedMaterials = newMats;
+				Body.gameObject.GetComponent<MeshRenderer>().sharedMaterials = newMat.ToArray();
 			}
 			else
 			{
@@ -540,8 +538,7 @@ public class CarCreator : MonoBehaviour
 						newMat.Add(mats != null ? mats[newMat.Count] : standardMaterial);
 					}
 				}
-				Material[] newMats = newMat.ToArray();
-				Body.gameObject.GetComponent<MeshRenderer>().sharedMaterials = newMats;
+				Body.gameObject.GetComponent<MeshRenderer>().sharedMaterials = newMat.ToArray();
 
 			}
 			else if (DirtUsage)
